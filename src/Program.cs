@@ -1,0 +1,34 @@
+using System;
+using System.ServiceModel;
+using System.Configuration;
+
+namespace Chat
+{
+    /// <summary>
+    /// The start, and the binding and hosting that every host and channel of the chat shares.
+    /// </summary>
+    public class Program
+    {
+        public static readonly NetTcpBinding Binding = new NetTcpBinding(SecurityMode.None);
+
+        public static ServiceHost Host(object instance, Type contract, string address)
+        {
+            ServiceHost host = new ServiceHost(instance);
+            host.AddServiceEndpoint(contract, Binding, address);
+            host.Open();
+            return host;
+        }
+
+        public static void Main(string[] args)
+        {
+            string peerService = ConfigurationManager.AppSettings["peerService"];
+            if (args.Length == 1 && args[0] == "server")
+            {
+                Host(new PeerService(), typeof(IPeerService), peerService);
+                Console.ReadLine();
+            }
+            else
+                Console.WriteLine("usage: Chat server");
+        }
+    }
+}
