@@ -104,12 +104,13 @@ namespace Chat
        {
             string guiName;
             guiName = IPGlobalProperties.GetIPGlobalProperties().HostName;
-            // With no domain the host name alone is returned, otherwise the domain comes before
-            // the host, as in domain.host.
-            if (IPGlobalProperties.GetIPGlobalProperties().DomainName == string.Empty)
+            // With no domain, empty or "(none)" as Linux reports it, the host name alone is
+            // returned, otherwise the host comes before the domain, as in host.domain.
+            string domainName = IPGlobalProperties.GetIPGlobalProperties().DomainName;
+            if (domainName == string.Empty || domainName == "(none)")
                 return guiName;
             else
-                return (IPGlobalProperties.GetIPGlobalProperties().DomainName + "." + guiName);
+                return (guiName + "." + domainName);
         }
 
         public static string GetChatClientAddress()

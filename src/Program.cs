@@ -27,8 +27,25 @@ namespace Chat
                 Host(new PeerService(), typeof(IPeerService), peerService);
                 Console.ReadLine();
             }
+            else if (args.Length == 2)
+            {
+                ChatPeer self = new ChatPeer(args[0]);
+                self.Name = args[0];
+                self.Address = DnsHelper.GetChatClientAddress();
+                ChatClient client = new ChatClient(self);
+                Host(client, typeof(IPeer), self.Address);
+                IPeerService service = new ChannelFactory<IPeerService>(Binding, peerService).CreateChannel();
+                foreach (PeerBase peer in service.GetPeerList(args[1]))
+                    client.Connect(peer);
+                service.JoinMesh(self, args[1]);
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                    client.Send(line);
+                client.LeaveAll();
+                service.LeaveMesh(self, args[1]);
+            }
             else
-                Console.WriteLine("usage: Chat server");
+                Console.WriteLine("usage: Chat server | Chat <nickname> <mesh>");
         }
     }
 }
