@@ -26,9 +26,15 @@ namespace Chat
 
         public void Connect(PeerBase peer)
         {
-            IPeer channel = new DuplexChannelFactory<IPeer>(this, Program.Binding, peer.Address).CreateChannel();
-            channel.Join(self);
-            Keep(peer, channel);
+            try
+            {
+                IPeer channel = new DuplexChannelFactory<IPeer>(this, Program.Binding, peer.Address).CreateChannel();
+                channel.Join(self);
+                Keep(peer, channel);
+            }
+            catch (Exception)
+            {
+            }
         }
 
         private void Keep(PeerBase peer, IPeer channel)
@@ -55,14 +61,14 @@ namespace Chat
             self.Message = line;
             lock (peers)
                 foreach (IPeer peer in peers.Values)
-                    peer.Chat(self);
+                    try { peer.Chat(self); } catch (Exception) { }
         }
 
         public void LeaveAll()
         {
             lock (peers)
                 foreach (IPeer peer in peers.Values)
-                    peer.Leave(self);
+                    try { peer.Leave(self); } catch (Exception) { }
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Chat.Tests
             Console.SetOut(output);
             ChatPeer ann = new ChatPeer("ann") { Name = "ann", Address = DnsHelper.GetChatClientAddress() };
             ChatClient first = new ChatClient(ann);
-            Program.Host(first, typeof(IPeer), ann.Address);
+            ServiceHost host = Program.Host(first, typeof(IPeer), ann.Address);
             ChatClient second = new ChatClient(new ChatPeer("bob") { Name = "bob", Address = "net.tcp://b" });
             second.Connect(ann);
             second.Send("hi");
@@ -38,6 +38,11 @@ namespace Chat.Tests
             Wait(output, "ann: hello");
             second.LeaveAll();
             Wait(output, "bob left");
+            host.Abort();
+            second.Connect(ann);
+            second.Send("gone");
+            second.Send("gone");
+            second.LeaveAll();
         }
 
         private static void Wait(StringWriter output, string line)
