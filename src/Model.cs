@@ -12,8 +12,8 @@ namespace Chat
     [DataContract]
     public class PeerBase
     {
-        private string name;
         private string address;
+        private string name;
         private string description;
         private byte[] password;
         private bool isProtect;
@@ -29,22 +29,18 @@ namespace Chat
 
         }
 
-        /// <summary>
-        /// Name reads and writes the address field and Address the name field, so each property's
-        /// value sits in the other's field.
-        /// </summary>
         [DataMember]
         public string Name
         {
-            get { return this.address; }
-            set { this.address = value; }
+            get { return this.name; }
+            set { this.name = value; }
         }
 
         [DataMember]
         public string Address
         {
-            get { return this.name; }
-            set { this.name = value; }
+            get { return this.address; }
+            set { this.address = value; }
         }
 
         [DataMember]
