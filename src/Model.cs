@@ -98,15 +98,14 @@ namespace Chat
     {
         public static string GetHostName()
        {
-            string guiName;
-            guiName = IPGlobalProperties.GetIPGlobalProperties().HostName;
+            string hostName = IPGlobalProperties.GetIPGlobalProperties().HostName;
             // With no domain, empty or "(none)" as Linux reports it, the host name alone is
             // returned, otherwise the host comes before the domain, as in host.domain.
             string domainName = IPGlobalProperties.GetIPGlobalProperties().DomainName;
             if (domainName == string.Empty || domainName == "(none)")
-                return guiName;
+                return hostName;
             else
-                return (guiName + "." + domainName);
+                return (hostName + "." + domainName);
         }
 
         public static string GetChatClientAddress()
