@@ -88,9 +88,9 @@ namespace Chat
         /// <summary>
         /// Only the nickname is set here, and Name, Address and Message stay null until assigned.
         /// </summary>
-        public ChatPeer(string name)
+        public ChatPeer(string nickName)
         {
-            this.nickName = name;
+            this.nickName = nickName;
         }
     }
 
